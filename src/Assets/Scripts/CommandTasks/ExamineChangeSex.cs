@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ExamineChangeSex : ExamineAction
+{
+    public override void DoAction(Examinable examinable)
+    {
+        PlayerModel pm = PlayerMovement.i.GetComponent<PlayerModel>();
+
+        pm.MaleToggle = !pm.MaleToggle;
+    }
+}

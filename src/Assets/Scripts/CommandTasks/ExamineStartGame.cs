@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class ExamineStartGame : ExamineAction
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public override void DoAction(Examinable examinable)
+    {
+        SaveManager.ReloadCheckpoint();
+    }
+}

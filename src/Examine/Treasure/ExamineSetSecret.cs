@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Set secret type!
+/// </summary>
+public class ExamineSetSecret : ExamineAction
+{
+    public int val;
+    public SecretType type;
+
+    public ExamineSetSecret()
+    {
+
+    }
+
+    public override void DoAction(Examinable examinable)
+    {
+        SaveManager.SetSecretType(type, val);
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GearPickup : MonoBehaviour
+{
+    public GearPickup()
+    {
+
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            SaveManager.GetCurrentGear();
+
+            AudioManager.PlaySound("heart", 0.6f);
+            Destroy(gameObject);
+        }
+    }
+}

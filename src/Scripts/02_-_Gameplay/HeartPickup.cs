@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class HeartPickup : MonoBehaviour
+{
+    public HeartPickup()
+    {
+
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            AudioManager.PlaySound("heart", 0.6f);
+
+            Destroy(gameObject);
+            PlayerHP.i.AddHealth();
+        }
+    }
+}
