@@ -66,10 +66,10 @@ public static class Scenes
         var slime = Enemy<SlimeShooter>("Slime", 0, 24);
         slime.projectile = orb;
         slime.waitTime = 2;
-        var bat = Enemy<BatShooter>("Bat", -8, 24);
+        var bat = Enemy<BatShooter>("Bat", -16, 24);
         bat.order = new[] { orb, spike };
         bat.interval = 1;
-        var skeleton = Enemy<SkeletonShooter>("Skeleton", 8, 24);
+        var skeleton = Enemy<SkeletonShooter>("Skeleton", 16, 24);
         skeleton.blockable = orb;
         skeleton.nonblockable = spike;
         skeleton.waitTime = 2;

@@ -38,7 +38,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 back => new Vector3(0, 0, -1);
         public static Vector3 right => new Vector3(1, 0, 0);
@@ -60,8 +59,8 @@ namespace UnityEngine
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 
         public static float Distance(Vector3 a, Vector3 b) => Num.Vector3.Distance(a.N, b.N);
-        public static float Dot(Vector3 a, Vector3 b) => Num.Vector3.Dot(a.N, b.N);
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(Num.Vector3.Cross(a.N, b.N));
+        internal static float Dot(Vector3 a, Vector3 b) => Num.Vector3.Dot(a.N, b.N);
+        internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(Num.Vector3.Cross(a.N, b.N));
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => new Vector3(Num.Vector3.Lerp(a.N, b.N, Mathf.Clamp01(t)));
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -132,7 +131,7 @@ namespace UnityEngine
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) =>
             new Quaternion(Num.Quaternion.Lerp(a.q, b.q, Mathf.Clamp01(t)));
 
-        public static Quaternion Inverse(Quaternion r) => new Quaternion(Num.Quaternion.Inverse(r.q));
+        internal static Quaternion Inverse(Quaternion r) => new Quaternion(Num.Quaternion.Inverse(r.q));
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
         public static Vector3 operator *(Quaternion r, Vector3 v) => new Vector3(Num.Vector3.Transform(v.N, r.q));
@@ -159,11 +158,11 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Deg2Rad = System.MathF.PI / 180;
-        public const float Rad2Deg = 180 / System.MathF.PI;
+        internal const float Deg2Rad = System.MathF.PI / 180;
+        internal const float Rad2Deg = 180 / System.MathF.PI;
 
-        public static float Clamp(float value, float min, float max) => System.Math.Clamp(value, min, max);
-        public static float Clamp01(float value) => Clamp(value, 0, 1);
+        internal static float Clamp(float value, float min, float max) => System.Math.Clamp(value, min, max);
+        internal static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 

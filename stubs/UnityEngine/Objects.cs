@@ -23,9 +23,9 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o && this == o;
         public override int GetHashCode() => base.GetHashCode();
 
-        public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add((obj, Time.time + t));
+        public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add(((GameObject)obj, Time.time + t));
 
-        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
         // A running copy: the components with their serialized fields, and the children.
         public static GameObject Instantiate(GameObject original)
