@@ -82,7 +82,7 @@ static string Status()
     foreach (var enemy in GameObject.FindGameObjectsWithTag("Enemy"))
     {
         var material = enemy.GetComponentInChildren<Renderer>().materials.FirstOrDefault();
-        status.Add($"{enemy.name} health {enemy.GetComponent<EnemyBehaviour>().health}{(material == null ? "" : $" {material.name} phase {DragonBehaviour.phase}")}");
+        status.Add($"{enemy.name} health {enemy.GetComponent<EnemyBehaviour>().health}{(material == null ? "" : $" material {material.name} phase {DragonBehaviour.phase}")}");
     }
     status.Add($"projectiles {GameObject.FindGameObjectsWithTag("Projectile").Length}");
     status.Add($"smoke {objects.Count(o => o.GetComponent<DestroyAfterTime>() != null)}");

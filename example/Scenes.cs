@@ -100,7 +100,7 @@ public static class Scenes
         dragon.salvaCount = 2;
         dragon.offsetPerSalva = 10;
         dragon.degreeInterval = 30;
-        dragon.phase2Material = new Material { name = "Dragon phase 2" };
+        dragon.phase2Material = new Material { name = "Dragon transformed" };
         dragon.meshRenderer = dragon.GetComponentInChildren<SkinnedMeshRenderer>();
         dragon.meshRenderer.materials = new[] { new Material { name = "Dragon" } };
     }

@@ -295,7 +295,7 @@ public class JobTests
         Assert.Equal("End", AudioManager.i.CurrentMusic);
         Play.Frames(360, KeyCode.LeftShift);
         Assert.Equal(2, DragonBehaviour.phase);
-        Assert.Equal("Dragon phase 2", dragon.meshRenderer.materials[0].name);
+        Assert.Equal("Dragon transformed", dragon.meshRenderer.materials[0].name);
         Assert.Equal("HikariIntro", AudioManager.i.CurrentMusic);
         Play.Frames(180, KeyCode.LeftShift);
         Assert.Equal("Hikari", AudioManager.i.CurrentMusic);
