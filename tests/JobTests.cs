@@ -279,6 +279,8 @@ public class JobTests
     public void Dragon_PhasesMusicAndDeath()
     {
         Play.Lair();
+        Play.Frames(12);
+        Assert.Equal("Dungeon", AudioManager.i.CurrentMusic);
         SaveManager.SetSecretType(SecretType.ShieldState, 2);
         var dragon = Play.Enemy("Dragon").GetComponent<DragonBehaviour>();
         Play.Frames(60, KeyCode.LeftShift);

@@ -25,6 +25,7 @@ public class AudioManager : MonoBehaviour
     public bool LoadMenu;
 
     private bool looped;
+    private bool changingSong;
 
     private void Awake()
     {
@@ -109,7 +110,8 @@ public class AudioManager : MonoBehaviour
 
     public static void PlayMusic(string str, bool instant)
     {
-        if (i.CurrentMusic == str) { return; }
+        if (i.CurrentMusic == str || i.changingSong) { return; }
+        i.changingSong = true;
         i.StartCoroutine(i.ChangeSong(str, instant));
     }
 
@@ -154,6 +156,8 @@ public class AudioManager : MonoBehaviour
                 break;
             }
         }
+
+        changingSong = false;
     }
 
     #region Sound Effects
