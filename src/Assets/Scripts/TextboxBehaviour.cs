@@ -67,7 +67,7 @@ public class TextboxBehaviour : MonoBehaviour
         textMeshPro.alignment = small ? TextAlignmentOptions.Left : TextAlignmentOptions.TopLeft;
         textMeshPro.fontStyle = small ? FontStyles.SmallCaps : FontStyles.Normal;
 
-        var move = new AniScal<Vector3>(0.1f,
+        var move = new AnimatedValue<Vector3>(0.1f,
             new Vector3(0, -200, 0), new Vector3(0, small ? 100 : 120, 0));
 
         while (!move.IsDone)
@@ -80,7 +80,7 @@ public class TextboxBehaviour : MonoBehaviour
 
         if (!small)
         {
-            var size = new AniScal<Vector3>(0.1f,
+            var size = new AnimatedValue<Vector3>(0.1f,
                 rect.sizeDelta, new Vector3(1300, 200));
 
             while (!size.IsDone)
@@ -105,7 +105,7 @@ public class TextboxBehaviour : MonoBehaviour
     IEnumerator LeaveCoroutine()
     {
         RectTransform rect = transform as RectTransform;
-        var move = new AniScal<Vector3>(0.3f,
+        var move = new AnimatedValue<Vector3>(0.3f,
             new Vector3(0, rect.anchoredPosition3D.y, 0), new Vector3(0, -200, 0));
 
         while (!move.IsDone)

@@ -1,11 +1,11 @@
 using UnityEngine;
 
-public class AniScal<T>
+public class AnimatedValue<T>
 {
     T start, end;
     float begin, finish;
 
-    public AniScal(float duration, T start, T end)
+    public AnimatedValue(float duration, T start, T end)
     {
         this.start = start;
         this.end = end;
