@@ -26,17 +26,17 @@ public class DeadText : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool isAlive = PlayerMovement.i == null;
+        bool isDead = PlayerMovement.i == null;
 
         foreach (var t in texts)
         {
-            var c = new Color(t.color.r, t.color.g, t.color.b, isAlive ? 1 : 0);
+            var c = new Color(t.color.r, t.color.g, t.color.b, isDead ? 1 : 0);
             t.color = Color.Lerp(t.color, c, LerpTime * Time.deltaTime);
         }
 
-        transform.localScale = Vector3.Lerp(transform.localScale, startScale * (isAlive ? 1f : hiddenScale), LerpTime * Time.deltaTime);
+        transform.localScale = Vector3.Lerp(transform.localScale, startScale * (isDead ? 1f : hiddenScale), LerpTime * Time.deltaTime);
 
-        if(isAlive)
+        if(isDead)
         {
             if (Input.GetKeyDown(KeyCode.R))
             {
