@@ -75,7 +75,7 @@ public class AudioManager : MonoBehaviour
 
     private void Update()
     {
-        var needToFade = false;
+        var instant = false;
         var wanted = "Dungeon";
 
         var active = SceneManager.GetActiveScene().name;
@@ -86,7 +86,7 @@ public class AudioManager : MonoBehaviour
 
             if (DragonBehaviour.phase == 2)
             {
-                needToFade = true;
+                instant = true;
                 wanted = looped ? "Hikari" : "HikariIntro";
 
                 if (wanted == "HikariIntro" && !looped && CurrentMusic != "HikariIntro")
@@ -105,17 +105,17 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        PlayMusic(wanted, needToFade);
+        PlayMusic(wanted, instant);
     }
 
-    public static void PlayMusic(string str, bool instant)
+    public static void PlayMusic(string song, bool instant)
     {
-        if (i.CurrentMusic == str || i.changingSong) { return; }
+        if (i.CurrentMusic == song || i.changingSong) { return; }
         i.changingSong = true;
-        i.StartCoroutine(i.ChangeSong(str, instant));
+        i.StartCoroutine(i.ChangeSong(song, instant));
     }
 
-    private IEnumerator ChangeSong(string newSource, bool instant)
+    private IEnumerator ChangeSong(string newSong, bool instant)
     {
         if (!instant)
         {
@@ -137,7 +137,7 @@ public class AudioManager : MonoBehaviour
 
         foreach (var source in sources)
         {
-            if (source.clip.name == newSource)
+            if (source.clip.name == newSong)
             {
                 source.enabled = true;
 
