@@ -12,10 +12,10 @@ public class TextboxBehaviour : MonoBehaviour
     public TextMeshProUGUI textMeshPro;
 
     int counter;
-    int currentText;
+    int currentTextId;
     public int CurrentTextId
     {
-        get => currentText;
+        get => currentTextId;
     }
 
     void Awake()
@@ -41,12 +41,12 @@ public class TextboxBehaviour : MonoBehaviour
             StopCoroutine(currentAnimation);
 
         currentAnimation = StartCoroutine(AnimationCoroutine(text, small));
-        return currentText = counter++;
+        return currentTextId = counter++;
     }
 
     public void HideText(int id)
     {
-        if (currentText != id)
+        if (currentTextId != id)
             return;
 
         if (currentAnimation != null)
