@@ -22,8 +22,7 @@ public class EscapeText : MonoBehaviour
         texts = GetComponentsInChildren<TextMeshProUGUI>();
         foreach (var t in texts)
         {
-            var c = new Color(t.color.r, t.color.g, t.color.b, 0);
-            t.color = c;
+            t.color = new Color(t.color.r, t.color.g, t.color.b, 0);
         }
     }
 

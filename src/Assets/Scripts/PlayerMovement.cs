@@ -212,8 +212,7 @@ public class PlayerMovement : MonoBehaviour
 
     Vector3 CameraRelativeDirection(Vector3 dir)
     {
-        Vector3 cameraUp = Vector3.up;
-        return Vector3.ProjectOnPlane(Camera.main.transform.TransformDirection(dir), cameraUp);
+        return Vector3.ProjectOnPlane(Camera.main.transform.TransformDirection(dir), Vector3.up);
     }
 
     void OnDrawGizmos()
