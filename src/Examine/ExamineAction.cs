@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class ExamineAction : MonoBehaviour
 {
-    public ExamineAction()
-    {
-
-    }
-
     public virtual void DoAction(Examinable examinable)
     {
         

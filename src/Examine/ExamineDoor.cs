@@ -7,11 +7,6 @@ public class ExamineDoor : ExamineAction
 
     public bool RequiresGear;
 
-    public ExamineDoor()
-    {
-        
-    }
-
     public override void DoAction(Examinable examinable)
     {
         if (RequiresGear && !SaveManager.HasCurrentGear())

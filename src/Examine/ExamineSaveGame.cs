@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class ExamineSaveGame : ExamineAction
 {
-    public ExamineSaveGame()
-    {
-        
-    }
-
     // Start is called before the first frame update
     void Start()
     {

@@ -9,11 +9,6 @@ public class ExamineDisableComponent : ExamineAction
 
     public bool disableMyExaminable;
 
-    public ExamineDisableComponent()
-    {
-
-    }
-
     public override void DoAction(Examinable examinable)
     {
         foreach (var obj in gameObjectsToDisable) { obj.SetActive(false); }

@@ -10,11 +10,6 @@ public class ExamineRequireSecret : ExamineAction
     public int val;
     public ExamineAction[] nextActions;
 
-    public ExamineRequireSecret()
-    {
-
-    }
-
     public override void DoAction(Examinable examinable)
     {
         var currentVal = SaveManager.GetSecretType(type);

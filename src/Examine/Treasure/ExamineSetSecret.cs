@@ -8,11 +8,6 @@ public class ExamineSetSecret : ExamineAction
     public int val;
     public SecretType type;
 
-    public ExamineSetSecret()
-    {
-
-    }
-
     public override void DoAction(Examinable examinable)
     {
         SaveManager.SetSecretType(type, val);

@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class GearPickup : MonoBehaviour
 {
-    public GearPickup()
-    {
-
-    }
-
     private void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Player")

@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class HeartPickup : MonoBehaviour
 {
-    public HeartPickup()
-    {
-
-    }
-
     private void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Player")

@@ -6,11 +6,6 @@ public class Rotate : MonoBehaviour
 
     public Vector3 axis = Vector3.up;
 
-    public Rotate()
-    {
-        
-    }
-
     private void Start()
     {
         
